@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.Detectors;
 using DG.Tweening;
 using EZ_Pooling;
 using UnityEngine;

@@ -1,0 +1,240 @@
+// Small working replacement for DOTween, written from how src/ calls it: tweens on Transform,
+// RectTransform, SpriteRenderer and UI Image, driven each frame by a hidden runner object.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+
+    public enum Ease { Linear, OutSine, InBack, OutBack }
+
+    public class Tween
+    {
+        internal Component target;
+        internal float duration, elapsed;
+        internal bool speedBased, started, alive = true;
+        internal Ease? ease;                 // null: DOTween's default, OutQuad
+        internal TweenCallback onStart, onComplete;
+        internal Func<float> startUp;        // reads the start value, returns the distance to go
+        internal Action<float> apply;        // eased position 0..1 (may overshoot)
+        internal Action finish;              // sets the exact end value
+    }
+
+    public class Tweener : Tween
+    {
+        public Tweener SetEase(Ease e) { ease = e; return this; }
+        public Tweener SetSpeedBased() { speedBased = true; return this; }
+        public Tweener OnStart(TweenCallback action) { onStart = action; return this; }
+        public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
+    }
+
+    public static class DOTween
+    {
+        private static readonly List<Tween> tweens = new List<Tween>();
+        private static Runner runner;
+
+        private sealed class Runner : MonoBehaviour
+        {
+            private void Update() => Step(Time.deltaTime);
+        }
+
+        internal static void HostReset()
+        {
+            foreach (Tween t in tweens)
+            {
+                t.alive = false;
+            }
+            tweens.Clear();
+            runner = null;
+        }
+
+        internal static Tweener Add(Component target, float durationOrSpeed, Func<float> startUp, Action<float> apply, Action finish)
+        {
+            if (runner == null)
+            {
+                var go = new GameObject("[DOTween]");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                runner = go.AddComponent<Runner>();
+            }
+            var t = new Tweener { target = target, duration = durationOrSpeed, startUp = startUp, apply = apply, finish = finish };
+            tweens.Add(t);
+            return t;
+        }
+
+        internal static int Kill(Component target)
+        {
+            int n = 0;
+            foreach (Tween t in tweens.ToArray())
+            {
+                if (ReferenceEquals(t.target, target))
+                {
+                    t.alive = false;
+                    tweens.Remove(t);
+                    n++;
+                }
+            }
+            return n;
+        }
+
+        private static void Step(float dt)
+        {
+            foreach (Tween t in tweens.ToArray())
+            {
+                if (!t.alive)
+                {
+                    continue;
+                }
+                if (t.target == null || t.target.gameObject == null)
+                {
+                    t.alive = false;
+                    tweens.Remove(t);
+                    continue;
+                }
+                if (!t.started)
+                {
+                    t.started = true;
+                    float distance = t.startUp();
+                    if (t.speedBased)
+                    {
+                        t.duration = t.duration > 0f ? distance / t.duration : 0f;
+                    }
+                    t.onStart?.Invoke();
+                    if (!t.alive)
+                    {
+                        continue;
+                    }
+                }
+                t.elapsed += dt;
+                if (t.elapsed < t.duration)
+                {
+                    t.apply(Evaluate(t.ease, t.elapsed / t.duration));
+                }
+                else
+                {
+                    t.alive = false;
+                    tweens.Remove(t);
+                    t.finish();
+                    t.onComplete?.Invoke();
+                }
+            }
+        }
+
+        private static float Evaluate(Ease? ease, float x)
+        {
+            const float c1 = 1.70158f, c3 = c1 + 1f;
+            switch (ease)
+            {
+                case Ease.Linear: return x;
+                case Ease.OutSine: return Mathf.Sin(x * Mathf.PI / 2f);
+                case Ease.InBack: return c3 * x * x * x - c1 * x * x;
+                case Ease.OutBack: return 1f + c3 * (x - 1f) * (x - 1f) * (x - 1f) + c1 * (x - 1f) * (x - 1f);
+                default: return x * (2f - x);
+            }
+        }
+    }
+
+    public static class TweenExtensions
+    {
+        public static Tweener DOScale(this Transform t, Vector3 end, float duration)
+        {
+            Vector3 from = default;
+            return DOTween.Add(t, duration,
+                () => { from = t.localScale; return Vector3.Distance(from, end); },
+                e => t.localScale = Vector3.LerpUnclamped(from, end, e),
+                () => t.localScale = end);
+        }
+
+        public static Tweener DOMoveY(this Transform t, float endY, float duration)
+        {
+            float from = 0f;
+            Action<float> setY = y => { Vector3 p = t.position; t.position = new Vector3(p.x, y, p.z); };
+            return DOTween.Add(t, duration,
+                () => { from = t.position.y; return Mathf.Abs(endY - from); },
+                e => setY(from + (endY - from) * e),
+                () => setY(endY));
+        }
+
+        public static Tweener DOShakePosition(this Transform t, float duration, float strength, int vibrato, float randomness, bool snapping, bool fadeOut)
+        {
+            Vector3 origin = default;
+            Vector3[] points = null;
+            Action<Vector3> set = p => t.localPosition = snapping ? new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), p.z) : p;
+            Tweener tween = DOTween.Add(t, duration,
+                () =>
+                {
+                    origin = t.localPosition;
+                    int n = Math.Max(2, (int)Math.Round(vibrato * duration));
+                    points = new Vector3[n + 1];
+                    float angle = UnityEngine.Random.Range(0f, 360f);
+                    for (int i = 1; i < n; i++)
+                    {
+                        float s = fadeOut ? strength * (1f - (float)i / n) : strength;
+                        angle += 180f + UnityEngine.Random.Range(-randomness, randomness);
+                        float rad = angle * Mathf.PI / 180f;
+                        points[i] = new Vector3(Mathf.Cos(rad) * s, Mathf.Sin(rad) * s, 0f);
+                    }
+                    return 0f;
+                },
+                e =>
+                {
+                    int n = points.Length - 1;
+                    float f = Mathf.Clamp(e, 0f, 1f) * n;
+                    int i = Math.Min((int)f, n - 1);
+                    set(origin + Vector3.LerpUnclamped(points[i], points[i + 1], f - i));
+                },
+                () => t.localPosition = origin);
+            return tween.SetEase(Ease.Linear);
+        }
+
+        public static Tweener DOColor(this SpriteRenderer r, Color end, float duration)
+        {
+            Color from = default;
+            return DOTween.Add(r, duration,
+                () => { from = r.color; return ColorDistance(from, end); },
+                e => r.color = Color.LerpUnclamped(from, end, e),
+                () => r.color = end);
+        }
+
+        public static Tweener DOColor(this Image img, Color end, float duration)
+        {
+            Color from = default;
+            return DOTween.Add(img, duration,
+                () => { from = img.color; return ColorDistance(from, end); },
+                e => img.color = Color.LerpUnclamped(from, end, e),
+                () => img.color = end);
+        }
+
+        public static Tweener DOAnchorPos(this RectTransform rt, Vector2 end, float duration)
+        {
+            Vector2 from = default;
+            return DOTween.Add(rt, duration,
+                () => { from = rt.anchoredPosition; return Vector2.Distance(from, end); },
+                e => rt.anchoredPosition = Vector2.LerpUnclamped(from, end, e),
+                () => rt.anchoredPosition = end);
+        }
+
+        public static Tweener DOAnchorPosY(this RectTransform rt, float endY, float duration)
+        {
+            float from = 0f;
+            Action<float> setY = y => rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, y);
+            return DOTween.Add(rt, duration,
+                () => { from = rt.anchoredPosition.y; return Mathf.Abs(endY - from); },
+                e => setY(from + (endY - from) * e),
+                () => setY(endY));
+        }
+
+        public static int DOKill(this Transform t) => DOTween.Kill(t);
+        public static int DOKill(this RectTransform t) => DOTween.Kill(t);
+        public static int DOKill(this SpriteRenderer r) => DOTween.Kill(r);
+        public static int DOKill(this Image img) => DOTween.Kill(img);
+
+        private static float ColorDistance(Color a, Color b)
+        {
+            float dr = a.r - b.r, dg = a.g - b.g, db = a.b - b.b, da = a.a - b.a;
+            return Mathf.Sqrt(dr * dr + dg * dg + db * db + da * da);
+        }
+    }
+}
