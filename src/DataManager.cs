@@ -618,8 +618,8 @@ public class DataManager : MonoBehaviour
 
         StringBuilder sb = new StringBuilder();
         sb.Append("{\"packageName\":\"" + result.Google_PurchaseInfo.PackageName);
-        sb.Append("\",\"productId\"" + result.Google_PurchaseInfo.SKU);
-        sb.Append("\",\"token\":\"" + result.Google_PurchaseInfo.Token + "\"}\"");
+        sb.Append("\",\"productId\":\"" + result.Google_PurchaseInfo.SKU);
+        sb.Append("\",\"token\":\"" + result.Google_PurchaseInfo.Token + "\"}");
 
         string payload = sb.ToString();
 
@@ -740,7 +740,7 @@ public class DataManager : MonoBehaviour
                 UIManager.Instance.SetTitleTogglePanel(1);
                 if (tracker != null)
                 {
-                    tracker.triggerInAppPurchase("new_tower_buffdmg");
+                    tracker.triggerInAppPurchase("new_tower_buffspd");
                 }
                 break;
 
@@ -750,7 +750,7 @@ public class DataManager : MonoBehaviour
                 UIManager.Instance.SetTitleTogglePanel(1);
                 if (tracker != null)
                 {
-                    tracker.triggerInAppPurchase("new_tower_buffspd");
+                    tracker.triggerInAppPurchase("new_tower_buffdmg");
                 }
                 break;
 

@@ -115,9 +115,8 @@ public class Enemy : LivingEntity
 
         currentDamage = MonsterSpecialType == Monster_Special_Type.DAMAGE ? rCastleDmg * 2f : rCastleDmg;
         currentSpeed = MonsterSpecialType == Monster_Special_Type.SPEED ? rSpeed * specialPow : rSpeed;
-        // With ATTACKSPD the interval is multiplied by 1.5 and rounded to a whole number, e.g. 0.3
-        // * 1.5 = 0.45 rounds to 0, and 1.0 * 1.5 = 1.5 rounds to 2.
-        currentAttackSpeed = MonsterSpecialType == Monster_Special_Type.ATTACKSPD ? Mathf.Round(rAtkSpeed * specialPow) : rAtkSpeed;
+        // With ATTACKSPD the interval is multiplied by 1.5, e.g. 0.3 * 1.5 = 0.45.
+        currentAttackSpeed = MonsterSpecialType == Monster_Special_Type.ATTACKSPD ? rAtkSpeed * specialPow : rAtkSpeed;
     }
 
     /// <summary>
@@ -224,8 +223,10 @@ public class Enemy : LivingEntity
         }
 
         isAttacking = false;
+        isFreezing = false;
         bossStartMove = false;
         targetTower = null;
+        colledBlackholeObj = null;
 
         if (isBoss)
         {
@@ -911,8 +912,8 @@ public class Enemy : LivingEntity
         }
         else
         {
-            // The bar widens as health drops: at 25% health left the width is 4.26 * 0.75 ≈ 3.2.
-            float rResultWidth = rMAXWidth * (1 - (rCurrentHP / rStartHP));
+            // The bar shrinks as health drops: at 25% health left the width is 4.26 * 0.25 ≈ 1.07.
+            float rResultWidth = rMAXWidth * (rCurrentHP / rStartHP);
             HPProgressBar.localScale = new Vector3(rResultWidth, HPProgressBar.localScale.y, 1f);
         }
     }
