@@ -61,21 +61,21 @@ public static class Program
 
     static string Screen()
     {
-        string s = $"[{Host.ActiveScene}] gold {(int)DataManager.GOLD}  diamonds {(int)DataManager.DIAMOND}  time x{Time.timeScale}";
+        string s = $"[{Host.ActiveScene}] gold {(int)DataManager.GOLD} | diamonds {(int)DataManager.DIAMOND} | time x{Time.timeScale}";
         if (Host.ActiveScene == Scenes.InGame && StageManager.Instance != null)
         {
             var enemies = StageManager.enemyList.Select(e => $"{(e.myEnemyType == EnemyType.BOSS ? "BOSS" : "mob")}({e.ReturnMyVector().x:0.0},{e.ReturnMyVector().y:0.0}) hp {e.health:0}");
-            s += $"  castle HP {StageManager.Instance.CastleHP:0}/{StageManager.Instance.CastleMaxHP:0}{(GameManager.GameStarted ? "" : " FALLEN")}";
-            s += $"\n  enemies {StageManager.enemyList.Count}: {string.Join(", ", enemies)}";
+            s += $" | castle HP {StageManager.Instance.CastleHP:0}/{StageManager.Instance.CastleMaxHP:0}{(GameManager.GameStarted ? "" : " FALLEN")}";
+            s += $" | enemies {StageManager.enemyList.Count}: {string.Join(", ", enemies)}";
         }
         foreach (LoadingPanel panel in new[] { GameObject.Find("TitleManager")?.GetComponent<TitleManager>().loadingPanel, UIManager.Instance?.loadingPanel })
         {
-            if (panel != null && panel.PurchaseLoading.activeSelf) s += "\n  [purchase loading...]";
-            if (panel != null && panel.RestoreLoading.activeSelf) s += "\n  [restore loading...]";
+            if (panel != null && panel.PurchaseLoading.activeSelf) s += " | purchase loading...";
+            if (panel != null && panel.RestoreLoading.activeSelf) s += " | restore loading...";
         }
         if (MNPopup.Shown != null)
         {
-            s += $"\n  popup \"{MNPopup.Shown.title}\" {MNPopup.Shown.message} [{string.Join("] [", MNPopup.Shown.Buttons)}]";
+            s += $" | popup \"{MNPopup.Shown.title}\" {MNPopup.Shown.message} [{string.Join("] [", MNPopup.Shown.Buttons)}]";
         }
         return s;
     }

@@ -100,7 +100,7 @@ namespace UnityEngine
                     return newList;
             }
             Type type = value.GetType();
-            if (!type.IsClass || !type.IsSerializable || type == typeof(string) || value is Delegate)
+            if (!type.IsClass || type.Assembly == typeof(object).Assembly || !type.IsDefined(typeof(SerializableAttribute), false))
             {
                 return value;
             }
