@@ -614,6 +614,7 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Task sending;
+        readonly System.Threading.CancellationTokenSource cancel = new System.Threading.CancellationTokenSource();
         string body;
 
         public readonly string url;
@@ -631,7 +632,7 @@ namespace UnityEngine
         {
             try
             {
-                HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+                HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields), cancel.Token);
                 body = await response.Content.ReadAsStringAsync();
                 if (!response.IsSuccessStatusCode)
                 {
@@ -648,9 +649,7 @@ namespace UnityEngine
         public string error { get; private set; }
         public string text => body ?? string.Empty;
 
-        public void Dispose()
-        {
-        }
+        public void Dispose() => cancel.Cancel();
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -810,7 +809,6 @@ namespace UnityEngine
                         continue;
                     }
                     string message = touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
-                    now.Add((a, b));
                     if (Live(a) && Live(b))
                     {
                         a.gameObject.SendMessage(message, b);
@@ -818,6 +816,11 @@ namespace UnityEngine
                     if (Live(a) && Live(b))
                     {
                         b.gameObject.SendMessage(message, a);
+                    }
+                    // A collider switched off by a trigger message loses its contacts, as in Unity.
+                    if (Live(a) && Live(b))
+                    {
+                        now.Add((a, b));
                     }
                 }
             }
