@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -39,6 +40,27 @@ public static class Program
         Console.WriteLine("quit: saved to " + Host.PrefsFolder);
     }
 
+    static MonoBehaviour preview;
+
+    static void Hide()
+    {
+        if (preview != null)
+        {
+            preview.gameObject.SetActive(false);
+        }
+    }
+
+    // A preview's images: positions, colours, and what is shown or hidden.
+    static string Describe(object value) => value switch
+    {
+        Array array when array.Length > 0 && Describe(array.GetValue(0)) != null => "[" + string.Join(", ", array.Cast<object>().Select(Describe)) + "]",
+        RectTransform r => r.anchoredPosition.ToString(),
+        Image i => i.enabled ? i.color.ToString() : "hidden",
+        Behaviour b => b.enabled ? "shown" : "hidden",
+        Transform t => t.gameObject.activeSelf ? "shown" : "hidden",
+        _ => null,
+    };
+
     static float F(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
     static void Command(string verb, string[] a)
@@ -55,6 +77,11 @@ public static class Program
             case "missile": Scenes.PlaceMissile(Enum.Parse<BulletType>(a[0], true), new Vector2(F(a[1]), F(a[2])), F(a[3]), a.Length > 4 ? F(a[4]) : 0f); Host.RunFrame(); break;
             case "tower": Scenes.PlaceTower(new Vector2(F(a[0]), F(a[1])), 10); break;
             case "blackhole": Scenes.PlaceBlackhole(new Vector2(F(a[0]), F(a[1]))); break;
+            case "preview":
+                Hide();
+                preview = Scenes.ShowPreview(typeof(Enemy).Assembly.GetType(a[0], true), a.Length > 1 ? int.Parse(a[1]) : 3);
+                break;
+            case "hide": Hide(); break;
             default: throw new ArgumentException();
         }
     }
@@ -72,6 +99,11 @@ public static class Program
         {
             if (panel != null && panel.PurchaseLoading.activeSelf) s += " | purchase loading...";
             if (panel != null && panel.RestoreLoading.activeSelf) s += " | restore loading...";
+        }
+        if (preview != null && preview.gameObject.activeSelf)
+        {
+            var fields = preview.GetType().GetFields().Select(f => (f.Name, text: Describe(f.GetValue(preview)))).Where(f => f.text != null);
+            s += $" | {preview.GetType().Name}: " + string.Join(" ", fields.Select(f => f.Name + " " + f.text));
         }
         if (MNPopup.Shown != null)
         {

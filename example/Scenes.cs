@@ -1,6 +1,8 @@
 // The host's part of the start: builds in code the objects that the "Title" and in-game scenes
 // hold, with their inspector values. Art and sound are blank placeholders.
+using System;
 using System.Linq;
+using System.Reflection;
 using EZ_Pooling;
 using UnityEngine;
 using UnityEngine.UI;
@@ -205,5 +207,46 @@ public static class Scenes
             blackhole.gameObject.AddComponent<Blackhole>();
         }
         return EZ_PoolManager.Spawn(blackhole, position, Quaternion.identity).GetComponent<Blackhole>();
+    }
+
+    // A tower preview of the inventory screen: built hidden with blank art in every inspector field
+    // (arrays of count entries), then shown, which starts it.
+    public static MonoBehaviour ShowPreview(Type type, int count = 3)
+    {
+        var g = new GameObject(type.Name);
+        g.SetActive(false);
+        var preview = (MonoBehaviour)Fill(Add(g, type), count);
+        g.SetActive(true);
+        return preview;
+    }
+
+    static object Add(GameObject g, Type type) =>
+        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(g, null);
+
+    static object Blank(Type type, int count)
+    {
+        if (type.IsArray)
+        {
+            Array array = Array.CreateInstance(type.GetElementType(), count);
+            for (int i = 0; i < count; i++)
+            {
+                array.SetValue(Blank(type.GetElementType(), count), i);
+            }
+            return array;
+        }
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            return Add(new GameObject(type.Name), type);
+        }
+        return type == typeof(string) ? "" : type == typeof(Vector2) ? new Vector2(0, 300) : Fill(Activator.CreateInstance(type), count);
+    }
+
+    static object Fill(object target, int count)
+    {
+        foreach (FieldInfo field in target.GetType().GetFields())
+        {
+            field.SetValue(target, Blank(field.FieldType, count));
+        }
+        return target;
     }
 }
