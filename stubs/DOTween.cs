@@ -189,22 +189,19 @@ namespace DG.Tweening
             return tween.SetEase(Ease.Linear);
         }
 
-        public static Tweener DOColor(this SpriteRenderer r, Color end, float duration)
-        {
-            Color from = default;
-            return DOTween.Add(r, duration,
-                () => { from = r.color; return ColorDistance(from, end); },
-                e => r.color = Color.LerpUnclamped(from, end, e),
-                () => r.color = end);
-        }
+        public static Tweener DOColor(this SpriteRenderer r, Color end, float duration) =>
+            ColorTween(r, () => r.color, c => r.color = c, end, duration);
 
-        public static Tweener DOColor(this Image img, Color end, float duration)
+        public static Tweener DOColor(this Image img, Color end, float duration) =>
+            ColorTween(img, () => img.color, c => img.color = c, end, duration);
+
+        private static Tweener ColorTween(Component target, Func<Color> get, Action<Color> set, Color end, float duration)
         {
             Color from = default;
-            return DOTween.Add(img, duration,
-                () => { from = img.color; return ColorDistance(from, end); },
-                e => img.color = Color.LerpUnclamped(from, end, e),
-                () => img.color = end);
+            return DOTween.Add(target, duration,
+                () => { from = get(); return ColorDistance(from, end); },
+                e => set(Color.LerpUnclamped(from, end, e)),
+                () => set(end));
         }
 
         public static Tweener DOAnchorPos(this RectTransform rt, Vector2 end, float duration)
