@@ -113,8 +113,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public class GameObject : Object
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
@@ -220,8 +218,6 @@ namespace UnityEngine
                 Messages.Send(c, methodName, value);
             }
         }
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null);
 
         internal IEnumerable<Component> AllComponents() =>
             components.Concat(transform.children.SelectMany(t => t.gameObject.AllComponents()));
@@ -442,7 +438,7 @@ namespace UnityEngine
         }
     }
 
-    public enum Space { World, Self }
+    public enum Space { World }
 
     public class Renderer : Behaviour
     {
@@ -453,7 +449,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class LineRenderer : Renderer
@@ -540,7 +535,6 @@ namespace UnityEngine
     {
         internal static double now;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float time => (float)now;
     }
@@ -552,7 +546,7 @@ namespace UnityEngine
         public static void Log(object message) => Host.Logs.Add(message?.ToString());
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
     public static class Application
     {
@@ -589,7 +583,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => values[key] = value.ToString();
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetString(string key, string value) => values[key] = value;
-        public static void DeleteKey(string key) => values.Remove(key);
 
         public static void Save()
         {
@@ -731,7 +724,6 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime = 0.02f)
         {
             frame++;
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.now += Time.deltaTime;
             Input.down = Input.pressed;
