@@ -265,7 +265,10 @@ public class Enemy : LivingEntity
         myTransform.DOScale(Vector3.one, 1.0f).SetEase(Ease.OutBack).OnComplete(() =>
         {
             isAnimating = false;
-            CurrentMovementStats = isBoss ? Enemy_Movement_Flow.ATTACKING : Enemy_Movement_Flow.WALKING;
+            if (CurrentMovementStats == Enemy_Movement_Flow.IDLE)
+            {
+                CurrentMovementStats = isBoss ? Enemy_Movement_Flow.ATTACKING : Enemy_Movement_Flow.WALKING;
+            }
         });
     }
 
@@ -284,10 +287,11 @@ public class Enemy : LivingEntity
         {
             case BulletType.SUICIDE:
                 lastedHittedDamageType = DamageType.SUICIDE;
-                if (!isBoss)
+                if (!isBoss && isAlive)
                 {
                     // Suicide missiles kill regular units outright whatever their health; bosses
-                    // only take the missile damage.
+                    // only take the missile damage, and a unit the damage already killed is not
+                    // killed again.
                     Die();
                 }
                 break;
@@ -304,10 +308,11 @@ public class Enemy : LivingEntity
                 nuckBackValue = type.skillValue;
 
                 // Knockback pushes up the screen, away from the castle. Frozen units are not
-                // pushed. DOKill stops any running tween on the transform first.
+                // pushed. DOKill(true) first completes any running tween on the transform, so a
+                // unit still scaling in starts walking after its push.
                 if (!isBoss && !isFreezing)
                 {
-                    myTransform.DOKill();
+                    myTransform.DOKill(true);
                     myTransform.DOMoveY(myTransform.position.y + nuckBackValue, 10f).SetSpeedBased().SetEase(Ease.OutSine);
                 }
                 break;
@@ -343,7 +348,7 @@ public class Enemy : LivingEntity
         }
 
         lastedHittedDamageType = DamageType.NUCKBACK;
-        myTransform.DOKill();
+        myTransform.DOKill(true);
         myTransform.DOMoveY(myTransform.position.y + offset, 7f).SetSpeedBased().SetEase(Ease.OutSine);
     }
 

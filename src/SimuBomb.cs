@@ -53,8 +53,6 @@ public class SimuBomb : MonoBehaviour
     /// </summary>
     IEnumerator CustomAnimation()
     {
-        // Setting frame 0 first keeps the previous explosion's last frame from flashing.
-        SimuBombParticle.sprite = SimuBombImages[0];
         WaitForSeconds t = new WaitForSeconds(0.05f);
         for (int i = 0; i < SimuBombImages.Length; i++)
         {

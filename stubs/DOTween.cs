@@ -64,7 +64,8 @@ namespace DG.Tweening
             return t;
         }
 
-        internal static int Kill(Component target)
+        // complete: the killed tweens jump to their end and call OnComplete, as DOKill(true) does.
+        internal static int Kill(Component target, bool complete = false)
         {
             int n = 0;
             foreach (Tween t in tweens.ToArray())
@@ -74,6 +75,11 @@ namespace DG.Tweening
                     t.alive = false;
                     tweens.Remove(t);
                     n++;
+                    if (complete)
+                    {
+                        t.finish();
+                        t.onComplete?.Invoke();
+                    }
                 }
             }
             return n;
@@ -223,7 +229,7 @@ namespace DG.Tweening
                 () => setY(endY));
         }
 
-        public static int DOKill(this Transform t) => DOTween.Kill(t);
+        public static int DOKill(this Transform t, bool complete = false) => DOTween.Kill(t, complete);
         public static int DOKill(this RectTransform t) => DOTween.Kill(t);
         public static int DOKill(this SpriteRenderer r) => DOTween.Kill(r);
         public static int DOKill(this Image img) => DOTween.Kill(img);

@@ -163,6 +163,30 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void ALethalSuicidePaysOnceAndHitsDuringTheScaleInLastTheirFullTime()
+    {
+        Play();
+        Hit(BulletType.SUICIDE, Spawn(Box.MobPrefabs[0], 0, 6), 10);
+        Assert.Equal(105, (int)DataManager.GOLD);
+
+        Enemy frozen = Spawn(Box.MobPrefabs[0], 0, 6);
+        Enemy held = Spawn(Box.MobPrefabs[0], 3, 6);
+        Enemy pushed = Spawn(Box.MobPrefabs[0], 6, 6);
+        Hit(BulletType.FREEZING, frozen, 0, 3f);
+        Scenes.PlaceBlackhole(held.ReturnMyVector());
+        Hit(BulletType.NUCKBACK, pushed, 0, 1f);
+        Host.Run(2.8f);
+        Assert.Equal(6f, Y(frozen));
+        Assert.Equal(Enemy_Movement_Flow.BLACKHOLE, held.CurrentMovementStats);
+        Assert.InRange(Y(pushed), 6f, 6.5f);
+
+        Host.Run(0.3f);
+        Assert.Equal(Enemy_Movement_Flow.WALKING, frozen.CurrentMovementStats);
+        Assert.False(frozen.transform.Find("FreezeImage").gameObject.activeSelf);
+        Assert.Equal(Enemy_Movement_Flow.WALKING, held.CurrentMovementStats);
+    }
+
+    [Fact]
     public void LightningChainsAndSplashReachesTheEnemiesAround()
     {
         Play();

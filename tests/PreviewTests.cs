@@ -181,6 +181,18 @@ public class PreviewTests : GameTest
     }
 
     [Fact]
+    public void BombWithoutFramesFiresAgainAtOnce()
+    {
+        var p = Show<SimuBomb>(0);
+        for (int shot = 1; shot <= 2; shot++)
+        {
+            RunTo(shot * 0.75f);
+            Assert.False(p.SimuBombParticle.enabled);
+            Assert.InRange(Pos(p.myBullet).y, 1, 100);
+        }
+    }
+
+    [Fact]
     public void SprinklerStaggersTwelveShotsAndBombsThree()
     {
         var p = Show<SimulateSprinkler>(12);
