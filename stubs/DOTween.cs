@@ -153,14 +153,16 @@ namespace DG.Tweening
                 () => t.localScale = end);
         }
 
-        public static Tweener DOMoveY(this Transform t, float endY, float duration)
+        public static Tweener DOMoveY(this Transform t, float endY, float duration) =>
+            FloatTween(t, () => t.position.y, y => { Vector3 p = t.position; t.position = new Vector3(p.x, y, p.z); }, endY, duration);
+
+        private static Tweener FloatTween(Component target, Func<float> get, Action<float> set, float end, float duration)
         {
             float from = 0f;
-            Action<float> setY = y => { Vector3 p = t.position; t.position = new Vector3(p.x, y, p.z); };
-            return DOTween.Add(t, duration,
-                () => { from = t.position.y; return Mathf.Abs(endY - from); },
-                e => setY(from + (endY - from) * e),
-                () => setY(endY));
+            return DOTween.Add(target, duration,
+                () => { from = get(); return Mathf.Abs(end - from); },
+                e => set(from + (end - from) * e),
+                () => set(end));
         }
 
         public static Tweener DOShakePosition(this Transform t, float duration, float strength, int vibrato, float randomness, bool snapping, bool fadeOut)
@@ -219,15 +221,8 @@ namespace DG.Tweening
                 () => rt.anchoredPosition = end);
         }
 
-        public static Tweener DOAnchorPosY(this RectTransform rt, float endY, float duration)
-        {
-            float from = 0f;
-            Action<float> setY = y => rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, y);
-            return DOTween.Add(rt, duration,
-                () => { from = rt.anchoredPosition.y; return Mathf.Abs(endY - from); },
-                e => setY(from + (endY - from) * e),
-                () => setY(endY));
-        }
+        public static Tweener DOAnchorPosY(this RectTransform rt, float endY, float duration) =>
+            FloatTween(rt, () => rt.anchoredPosition.y, y => rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, y), endY, duration);
 
         public static int DOKill(this Transform t, bool complete = false) => DOTween.Kill(t, complete);
         public static int DOKill(this RectTransform t) => DOTween.Kill(t);
