@@ -226,6 +226,10 @@ public class Enemy : LivingEntity
         isFreezing = false;
         bossStartMove = false;
         targetTower = null;
+        if (colledBlackholeObj != null)
+        {
+            colledBlackholeObj.OnBlackholeRealease -= OnBlackholeRealease;
+        }
         colledBlackholeObj = null;
 
         if (isBoss)
@@ -298,7 +302,7 @@ public class Enemy : LivingEntity
             case BulletType.FREEZING:
                 lastedHittedDamageType = DamageType.ICE;
                 freezeTimeMax = type.skillValue;
-                if (!isBoss)
+                if (!isBoss && isAlive)
                 {
                     SetFreeze(true);
                 }
@@ -342,7 +346,7 @@ public class Enemy : LivingEntity
     /// </summary>
     public void InstanceNuckBack(float offset)
     {
-        if (isBoss || isFreezing)
+        if (isBoss || isFreezing || isAttacking)
         {
             return;
         }
@@ -860,7 +864,7 @@ public class Enemy : LivingEntity
     {
         if (isAlive)
         {
-            CurrentMovementStats = Enemy_Movement_Flow.WALKING;
+            CurrentMovementStats = isFreezing ? Enemy_Movement_Flow.FREEZING : Enemy_Movement_Flow.WALKING;
             colledBlackholeObj = null;
         }
     }

@@ -101,11 +101,14 @@ public class EnemyTests : GameTest
 
         Host.Run(3f);
         Assert.True(mob.transform.localScale.x > 1.1f);
+        float swellY = Y(mob);
+        mob.InstanceNuckBack(1f);
         Assert.Equal(1, Played(s => s.MonsterHitCastleStartClip));
         Assert.Equal(3f, StageManager.Instance.CastleHP);
         Host.Run(0.5f);
         Assert.Equal(2f, StageManager.Instance.CastleHP);
         Assert.False(mob.gameObject.activeSelf);
+        Assert.Equal(swellY, Y(mob));
         Assert.Equal(1, Played(s => s.MonsterHitCastleClip));
         Assert.True(GameManager.GameStarted);
 
@@ -163,11 +166,14 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void ALethalSuicidePaysOnceAndHitsDuringTheScaleInLastTheirFullTime()
+    public void LethalHitsPayOnceLeaveNoIceAndHitsDuringTheScaleInLastTheirFullTime()
     {
         Play();
-        Hit(BulletType.SUICIDE, Spawn(Box.MobPrefabs[0], 0, 6), 10);
-        Assert.Equal(105, (int)DataManager.GOLD);
+        Hit(BulletType.FREEZING, Spawn(Box.MobPrefabs[0], 0, 6), 10, 3f);
+        Enemy mob = Spawn(Box.MobPrefabs[0], 0, 6);
+        Assert.NotEqual(Color.cyan, Body(mob));
+        Hit(BulletType.SUICIDE, mob, 10);
+        Assert.Equal(110, (int)DataManager.GOLD);
 
         Enemy frozen = Spawn(Box.MobPrefabs[0], 0, 6);
         Enemy held = Spawn(Box.MobPrefabs[0], 3, 6);
@@ -294,6 +300,16 @@ public class EnemyTests : GameTest
         Scenes.PlaceBlackhole(mob.ReturnMyVector());
         Host.Run(0.1f);
         Assert.Equal(Enemy_Movement_Flow.BLACKHOLE, mob.CurrentMovementStats);
+
+        // Frozen in the new hole: the first hole's release passes it by, the new one's keeps the ice.
+        Hit(BulletType.FREEZING, mob, 0, 4f);
+        Host.Run(2.1f);
+        Assert.Equal(Enemy_Movement_Flow.FREEZING, mob.CurrentMovementStats);
+        Host.Run(1f);
+        Assert.Equal(Enemy_Movement_Flow.FREEZING, mob.CurrentMovementStats);
+        Host.Run(1.1f);
+        Assert.Equal(Enemy_Movement_Flow.WALKING, mob.CurrentMovementStats);
+        Assert.Equal(Color.white, Body(mob));
     }
 
     [Fact]
