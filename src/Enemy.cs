@@ -611,6 +611,7 @@ public class Enemy : LivingEntity
         // The ice overlay is drawn one order above the body, whose order changes each physics
         // step.
         freezeImage.GetComponent<SpriteRenderer>().sortingOrder = myBody.sortingOrder + 1;
+        myBody.DOKill();
         myBody.color = tru ? Color.cyan : Color.white;
         isFreezing = tru;
         // Unfreezing always returns to WALKING, whatever state the unit had before it was frozen.

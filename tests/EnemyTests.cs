@@ -130,7 +130,9 @@ public class EnemyTests : GameTest
         Host.Run(1.1f);
         Transform ice = mob.transform.Find("FreezeImage");
 
+        Hit(BulletType.NORMAL, mob, 0);
         Hit(BulletType.FREEZING, mob, 0, 1f);
+        Host.Run(0.3f);
         Assert.Equal(Enemy_Movement_Flow.FREEZING, mob.CurrentMovementStats);
         Assert.Equal(Color.cyan, Body(mob));
         Assert.True(ice.gameObject.activeSelf);
@@ -140,7 +142,7 @@ public class EnemyTests : GameTest
         Host.Run(0.5f);
         Assert.Equal(y, Y(mob));
 
-        Host.Run(0.6f);
+        Host.Run(0.3f);
         Assert.Equal(Enemy_Movement_Flow.WALKING, mob.CurrentMovementStats);
         Assert.Equal(Color.white, Body(mob));
         Assert.False(ice.gameObject.activeSelf);
@@ -161,7 +163,7 @@ public class EnemyTests : GameTest
         Assert.Equal(4.26f * 0.6f, mob.HPProgressBar.localScale.x, 0.001f);
         Assert.True(Body(mob).g < 0.5f);
         Assert.Equal("4", GameObject.Find("MobDamageText").GetComponent<Text>().text);
-        Assert.Equal(6, Played(s => s.MonsterHittedClip));
+        Assert.Equal(7, Played(s => s.MonsterHittedClip));
         Assert.True(Shown("Hitted_NORMAL"));
     }
 
