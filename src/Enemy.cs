@@ -666,6 +666,7 @@ public class Enemy : LivingEntity
         }
 
         myBody.color = Color.white;
+        myTransform.DOKill();
         myTransform.localScale = Vector2.one;
         isAnimating = false;
 

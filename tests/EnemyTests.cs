@@ -96,6 +96,7 @@ public class EnemyTests : GameTest
         Enemy mob = Spawn(Box.MobPrefabs[0], 0, 2);
         Enemy strong = Spawn(Scenes.EnemyPrefab("MobDamage", EnemyType.NORMAL, Monster_Special_Type.DAMAGE), 1, 2.5f);
         Enemy idle = Spawn(Box.MobPrefabs[0], 3, 6);
+        Enemy killed = Spawn(Box.MobPrefabs[0], 2, 2);
         Host.Run(2f);
         Assert.Equal(1.7f, Y(mob), 0.01f);
 
@@ -103,7 +104,8 @@ public class EnemyTests : GameTest
         Assert.True(mob.transform.localScale.x > 1.1f);
         float swellY = Y(mob);
         mob.InstanceNuckBack(1f);
-        Assert.Equal(1, Played(s => s.MonsterHitCastleStartClip));
+        killed.TakeDamage(10);
+        Assert.Equal(2, Played(s => s.MonsterHitCastleStartClip));
         Assert.Equal(3f, StageManager.Instance.CastleHP);
         Host.Run(0.5f);
         Assert.Equal(2f, StageManager.Instance.CastleHP);
@@ -116,7 +118,7 @@ public class EnemyTests : GameTest
         Assert.Equal(0f, StageManager.Instance.CastleHP);
         Assert.False(strong.gameObject.activeSelf);
         Assert.False(GameManager.GameStarted);
-        Assert.Equal(100, (int)DataManager.GOLD);
+        Assert.Equal(105, (int)DataManager.GOLD);
         float y = Y(idle);
         Host.Run(1f);
         Assert.Equal(y, Y(idle));
