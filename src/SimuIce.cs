@@ -48,7 +48,7 @@ public class SimuIce : MonoBehaviour
     IEnumerator DOmonstersHitDurataion()
     {
         myBullet.anchoredPosition = Vector2.zero;
-        monster.color = new Color(0f, 1f, 1f, 1f);
+        monster.color = Color.cyan;
         IceImage.enabled = true;
         StartCoroutine(SetRealeaseIce());
         // This matches the thaw delay, so the next shot leaves just as the monster recovers.

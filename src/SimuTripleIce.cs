@@ -80,7 +80,7 @@ public class SimuTripleIce : MonoBehaviour
         {
             // Resetting all lanes here relies on every tween finishing at the same time.
             myBullets[i].anchoredPosition = Vector2.zero;
-            monsters[i].color = new Color(0f, 1f, 1f, 1f);
+            monsters[i].color = Color.cyan;
             IceImages[i].enabled = true;
         }
         StartCoroutine(SetRealeaseIce());
