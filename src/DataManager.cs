@@ -113,9 +113,7 @@ public class DataManager : MonoBehaviour
 
     int returnTurretLevelsIndex(int i)
     {
-        int index;
-        index = i - 4;
-        return index;
+        return i - 4;
     }
 
     private void LoadPlayerData()
@@ -150,8 +148,7 @@ public class DataManager : MonoBehaviour
             }
             else
             {
-                int index;
-                index = returnTurretLevelsIndex(i);
+                int index = returnTurretLevelsIndex(i);
                 if (!hasKey)
                 {
                     if (index == 0)
@@ -225,9 +222,7 @@ public class DataManager : MonoBehaviour
 
     public float returnManaRecovery(int lev)
     {
-        float returnValue;
-        returnValue = (lev * 0.1f);
-        return returnValue;
+        return lev * 0.1f;
     }
 
     public float returnDamage(MIXED_TOWER_TYPE type, int level)
@@ -329,8 +324,7 @@ public class DataManager : MonoBehaviour
 
     public int returnManaUse(int index)
     {
-        int value = ManaUseData[index];
-        return value;
+        return ManaUseData[index];
     }
 
     public float returnLifeTime(MIXED_TOWER_TYPE type, int level)
