@@ -87,10 +87,6 @@ public class Enemy : LivingEntity
     [HideInInspector]
     public Blackhole colledBlackholeObj;
 
-    public Enemy()
-    {
-    }
-
     #region 스탯 설정 파트
 
     public void SetMonsterStats(int lev)
@@ -276,18 +272,18 @@ public class Enemy : LivingEntity
         });
     }
 
-    private void TakeHitByType(Missile type)
+    private void TakeHitByType(Missile missile)
     {
-        float rDamage = type.damage;
+        float rDamage = missile.damage;
 
         // Lightning missiles skip damage here; any damage they deal has to come from elsewhere,
         // e.g. InstanceDamage.
-        if (type.myType != BulletType.LIGHTNING)
+        if (missile.myType != BulletType.LIGHTNING)
         {
             base.TakeDamage(rDamage);
         }
 
-        switch (type.myType)
+        switch (missile.myType)
         {
             case BulletType.SUICIDE:
                 lastedHittedDamageType = DamageType.SUICIDE;
@@ -301,7 +297,7 @@ public class Enemy : LivingEntity
                 break;
             case BulletType.FREEZING:
                 lastedHittedDamageType = DamageType.ICE;
-                freezeTimeMax = type.skillValue;
+                freezeTimeMax = missile.skillValue;
                 if (!isBoss && isAlive)
                 {
                     SetFreeze(true);
@@ -309,7 +305,7 @@ public class Enemy : LivingEntity
                 break;
             case BulletType.NUCKBACK:
                 lastedHittedDamageType = DamageType.NUCKBACK;
-                nuckBackValue = type.skillValue;
+                nuckBackValue = missile.skillValue;
 
                 // Knockback pushes up the screen, away from the castle. Frozen units are not
                 // pushed. DOKill(true) first completes any running tween on the transform, so a
@@ -492,76 +488,76 @@ public class Enemy : LivingEntity
 
     private Transform getAttackParticle()
     {
-        Transform rR = null;
+        Transform rParticle = null;
 
         if (isBoss)
         {
-            rR = null;
+            rParticle = null;
         }
         else
         {
             switch (MonsterSpecialType)
             {
                 case Monster_Special_Type.NORMAL:
-                    rR = ParticleManager.Instance.AttackParticle_Normal;
+                    rParticle = ParticleManager.Instance.AttackParticle_Normal;
                     break;
 
                 case Monster_Special_Type.ATTACKSPD:
-                    rR = ParticleManager.Instance.AttackParticle_AttackSpd;
+                    rParticle = ParticleManager.Instance.AttackParticle_AttackSpd;
                     break;
 
                 case Monster_Special_Type.SPEED:
-                    rR = ParticleManager.Instance.AttackParticle_Speed;
+                    rParticle = ParticleManager.Instance.AttackParticle_Speed;
                     break;
 
                 case Monster_Special_Type.HP:
-                    rR = ParticleManager.Instance.AttackParticle_HP;
+                    rParticle = ParticleManager.Instance.AttackParticle_HP;
                     break;
 
                 case Monster_Special_Type.DAMAGE:
-                    rR = ParticleManager.Instance.AttackParticle_Damage;
+                    rParticle = ParticleManager.Instance.AttackParticle_Damage;
                     break;
             }
         }
 
-        return rR;
+        return rParticle;
     }
 
     private Transform getDeadParticle()
     {
-        Transform rR = null;
+        Transform rParticle = null;
 
         if (isBoss)
         {
-            rR = ParticleManager.Instance.BossDeadParticle;
+            rParticle = ParticleManager.Instance.BossDeadParticle;
         }
         else
         {
             switch (MonsterSpecialType)
             {
                 case Monster_Special_Type.NORMAL:
-                    rR = ParticleManager.Instance.DeadParticle_Normal;
+                    rParticle = ParticleManager.Instance.DeadParticle_Normal;
                     break;
 
                 case Monster_Special_Type.ATTACKSPD:
-                    rR = ParticleManager.Instance.DeadParticle_AttackSpd;
+                    rParticle = ParticleManager.Instance.DeadParticle_AttackSpd;
                     break;
 
                 case Monster_Special_Type.SPEED:
-                    rR = ParticleManager.Instance.DeadParticle_Speed;
+                    rParticle = ParticleManager.Instance.DeadParticle_Speed;
                     break;
 
                 case Monster_Special_Type.HP:
-                    rR = ParticleManager.Instance.DeadParticle_HP;
+                    rParticle = ParticleManager.Instance.DeadParticle_HP;
                     break;
 
                 case Monster_Special_Type.DAMAGE:
-                    rR = ParticleManager.Instance.DeadParticle_Damage;
+                    rParticle = ParticleManager.Instance.DeadParticle_Damage;
                     break;
             }
         }
 
-        return rR;
+        return rParticle;
     }
 
     private void SpawnAttackParticle()
