@@ -144,24 +144,23 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static Tweener DOScale(this Transform t, Vector3 end, float duration)
-        {
-            Vector3 from = default;
-            return DOTween.Add(t, duration,
-                () => { from = t.localScale; return Vector3.Distance(from, end); },
-                e => t.localScale = Vector3.LerpUnclamped(from, end, e),
-                () => t.localScale = end);
-        }
+        public static Tweener DOScale(this Transform t, Vector3 end, float duration) =>
+            ValueTween(t, () => t.localScale, s => t.localScale = s, end, duration, Vector3.Distance, Vector3.LerpUnclamped);
 
         public static Tweener DOMoveY(this Transform t, float endY, float duration) =>
             FloatTween(t, () => t.position.y, y => { Vector3 p = t.position; t.position = new Vector3(p.x, y, p.z); }, endY, duration);
 
-        private static Tweener FloatTween(Component target, Func<float> get, Action<float> set, float end, float duration)
+        private static Tweener FloatTween(Component target, Func<float> get, Action<float> set, float end, float duration) =>
+            ValueTween(target, get, set, end, duration, (a, b) => Mathf.Abs(b - a), (a, b, e) => a + (b - a) * e);
+
+        // Tweens one value from where it stands at the start to end: distance gives the length
+        // that speed-based tweens divide by their speed, lerp the value at each eased fraction.
+        private static Tweener ValueTween<T>(Component target, Func<T> get, Action<T> set, T end, float duration, Func<T, T, float> distance, Func<T, T, float, T> lerp)
         {
-            float from = 0f;
+            T from = default;
             return DOTween.Add(target, duration,
-                () => { from = get(); return Mathf.Abs(end - from); },
-                e => set(from + (end - from) * e),
+                () => { from = get(); return distance(from, end); },
+                e => set(lerp(from, end, e)),
                 () => set(end));
         }
 
@@ -203,23 +202,11 @@ namespace DG.Tweening
         public static Tweener DOColor(this Image img, Color end, float duration) =>
             ColorTween(img, () => img.color, c => img.color = c, end, duration);
 
-        private static Tweener ColorTween(Component target, Func<Color> get, Action<Color> set, Color end, float duration)
-        {
-            Color from = default;
-            return DOTween.Add(target, duration,
-                () => { from = get(); return ColorDistance(from, end); },
-                e => set(Color.LerpUnclamped(from, end, e)),
-                () => set(end));
-        }
+        private static Tweener ColorTween(Component target, Func<Color> get, Action<Color> set, Color end, float duration) =>
+            ValueTween(target, get, set, end, duration, ColorDistance, Color.LerpUnclamped);
 
-        public static Tweener DOAnchorPos(this RectTransform rt, Vector2 end, float duration)
-        {
-            Vector2 from = default;
-            return DOTween.Add(rt, duration,
-                () => { from = rt.anchoredPosition; return Vector2.Distance(from, end); },
-                e => rt.anchoredPosition = Vector2.LerpUnclamped(from, end, e),
-                () => rt.anchoredPosition = end);
-        }
+        public static Tweener DOAnchorPos(this RectTransform rt, Vector2 end, float duration) =>
+            ValueTween(rt, () => rt.anchoredPosition, p => rt.anchoredPosition = p, end, duration, Vector2.Distance, Vector2.LerpUnclamped);
 
         public static Tweener DOAnchorPosY(this RectTransform rt, float endY, float duration) =>
             FloatTween(rt, () => rt.anchoredPosition.y, y => rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, y), endY, duration);
